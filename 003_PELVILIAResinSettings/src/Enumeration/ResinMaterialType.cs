@@ -18,6 +18,7 @@ namespace PELVILIA.ResinSettings.Enumeration
       L_RIGID,
       L_TOUGH,
       L_BIOMEDICAL,
-      L_HIGH_TEMP
+      L_HIGH_TEMP,
+      UKResin
     }
 }

@@ -14,7 +14,7 @@ namespace PELVILIA.ResinSettings.PowerTableSettings
             // NOBEL10A and NOBEL10SF share one table type.
             if (printer == PrinterType.NOBEL10A || printer == PrinterType.NOBEL10SF)
             {
-                return new PowerTableLSU();
+                return new PowerTableN10();
             }
             else if (printer == PrinterType.NSF_ENG_EVT)
             {

@@ -34,9 +34,9 @@ namespace PELVILIA.ResinSettings.ResinSettings
             {
                 Dictionary<string, PrintQuality[]> dic = new Dictionary<string, PrintQuality[]>();
 
-                dic.Add(ToQualityKey(Versions[0], LayerHeight[1]), new PrintQuality[] { PrintQuality.QUALITY_NORMAL });
-                dic.Add(ToQualityKey(Versions[1], LayerHeight[0]), new PrintQuality[] { PrintQuality.QUALITY_NORMAL });
-                dic.Add(ToQualityKey(Versions[1], LayerHeight[1]), new PrintQuality[] { PrintQuality.QUALITY_NORMAL });
+                dic.Add(ToQualityKey(Versions[0], LayerHeight[1]), new PrintQuality[] { PrintQuality.QUALITY_STANDARD });
+                dic.Add(ToQualityKey(Versions[1], LayerHeight[0]), new PrintQuality[] { PrintQuality.QUALITY_STANDARD });
+                dic.Add(ToQualityKey(Versions[1], LayerHeight[1]), new PrintQuality[] { PrintQuality.QUALITY_STANDARD });
                 return dic;            
             }
         }

@@ -33,9 +33,9 @@ namespace PELVILIA.ResinSettings.ResinSettings
             get
             {
                 Dictionary<string, PrintQuality[]> dic = new Dictionary<string, PrintQuality[]>();
-                dic.Add(ToQualityKey(Versions[0], LayerHeight[0]), new PrintQuality[] { PrintQuality.QUALITY_NORMAL,  PrintQuality.QUALITY_FINE});
-                dic.Add(ToQualityKey(Versions[0], LayerHeight[1]), new PrintQuality[] { PrintQuality.QUALITY_NORMAL, PrintQuality.QUALITY_FINE });
-                dic.Add(ToQualityKey(Versions[0], LayerHeight[2]), new PrintQuality[] { PrintQuality.QUALITY_NORMAL, PrintQuality.QUALITY_FINE });
+                dic.Add(ToQualityKey(Versions[0], LayerHeight[0]), new PrintQuality[] { PrintQuality.QUALITY_STANDARD,  PrintQuality.QUALITY_FINE});
+                dic.Add(ToQualityKey(Versions[0], LayerHeight[1]), new PrintQuality[] { PrintQuality.QUALITY_STANDARD, PrintQuality.QUALITY_FINE });
+                dic.Add(ToQualityKey(Versions[0], LayerHeight[2]), new PrintQuality[] { PrintQuality.QUALITY_STANDARD, PrintQuality.QUALITY_FINE });
                 return dic;
             }
         }
