@@ -15,7 +15,7 @@ namespace PELVILIA.ResinSettings.PowerTableSettings
             // Only A1 clear has non-zero values at positions 8 and 9 (50 and 30000) and position
             // 20 (30). Every other row in this file has 0 at those positions.
             AddTable(ResinVersion.A1, ResinMaterialType.L_CLEAR, 0.1, PrintQuality.QUALITY_STANDARD, new int[] { 0, 0, 8, 19000, 1, 50, 30000, 1, 50, 30000, 1, 0, 0, 60, 0, 1400, 2, 30, 0, 2, 30, 0, 4, 0, 0, 70, 0, 0, 4, 4, 7, 7 });
-            AddTable(ResinVersion.A1, ResinMaterialType.L_CLEAR, 0.05, PrintQuality.QUALITY_STANDARD, new int[] { 0, 0, 8, 19000, 1, 50, 30000, 1, 50, 30000, 1, 0, 0, 60, 0, 900, 2, 30, 0, 2, 30, 0, 4, 0, 0, 70, 0, 4, 4, 7, 7 });
+            AddTable(ResinVersion.A1, ResinMaterialType.L_CLEAR, 0.05, PrintQuality.QUALITY_STANDARD, new int[] { 0, 0, 8, 19000, 1, 50, 30000, 1, 50, 30000, 1, 0, 0, 60, 0, 900, 2, 30, 0, 2, 30, 0, 4, 0, 0, 70, 0, 0, 4, 4, 7, 7 });
             AddTable(ResinVersion.A1, ResinMaterialType.L_CLEAR, 0.025, PrintQuality.QUALITY_STANDARD, new int[] { 0, 0, 8, 19000, 1, 50, 30000, 1, 50, 30000, 1, 0, 0, 60, 0, 800, 2, 30, 0, 2, 30, 0, 4, 0, 0, 70, 0, 0, 4, 4, 7, 7 });
             // In this set, the 0.1 mm superfine row for each material repeats its 0.1 mm standard
             // row value for value. The only exception is the castable rows, whose first value
