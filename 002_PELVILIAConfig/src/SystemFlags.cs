@@ -178,7 +178,7 @@ namespace PELVILIA.Config
 
         private String _connectedPrinterName;
         private PELVILIA.NobelLib.Enumeration.PrinterType _validPrinterType;
-        private String _validPrinterName;
+        private String _validPrinterName = "NA";
 
         private String _printerEngineFW = "NA";
         private String _printerPanelFW = "NA";
