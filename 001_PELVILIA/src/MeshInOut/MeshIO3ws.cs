@@ -347,9 +347,9 @@ namespace PELVILIA.MeshInOut
                         // 2. Object info
                         SessionType type;
                         err = parseSessionHeader(r, out type, out length);
-                        // This path requires ObjInfo right after the file header, so files that
-                        // start with FileInfo are rejected here.
-                        if (err != ErrorCode.NoError || type != SessionType.ObjInfo)
+                        // The first section is the file info, as Save writes it, or the object
+                        // info of a file without header sections.
+                        if (err != ErrorCode.NoError || (type != SessionType.ObjInfo && type != SessionType.FileInfo))
                         {
                             return -1;
                         }

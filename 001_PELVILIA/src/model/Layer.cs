@@ -1,7 +1,6 @@
 using GLNKG;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
-using PELVILIANobelLib;
 
 namespace PELVILIA.model
 {

@@ -1,5 +1,3 @@
-using PELVILIA.MeshIO;
-
 namespace PELVILIA.model
 {
     public partial class SupportStructure

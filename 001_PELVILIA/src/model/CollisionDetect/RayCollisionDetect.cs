@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using PELVILIA.util;
 using PELVILIA.model.geom;
 
 namespace PELVILIA.model.CollisionDetect

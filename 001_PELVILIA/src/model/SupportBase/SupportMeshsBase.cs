@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PELVILIA.model.geom;
-using PELVILIA.util;
 
 namespace PELVILIA.model.SupportBase
 {

@@ -25,11 +25,11 @@ namespace PELVILIA.model.SupportCone
             BelongModel = parent;
             Symbols = new SupportSymbolConeList(parent);
             Meshs = new SupportMeshsCone(parent, Symbols);
-            Meshs.MeshType = MeshTypeCode.Normal;
+            Meshs.MeshType = PELVILIA.model.SupportBase.MeshTypeCode.Normal;
             Meshs.SetDrawer(parent.Drawer);
 
             SymbolMeshs = new SupportMeshsMark(parent, Symbols);
-            SymbolMeshs.MeshType = MeshTypeCode.Mark;
+            SymbolMeshs.MeshType = PELVILIA.model.SupportBase.MeshTypeCode.Mark;
             SymbolMeshs.SetDrawer(parent.Drawer);
         }
         #endregion
@@ -196,13 +196,13 @@ namespace PELVILIA.model.SupportCone
 
         public override List<SupportSymbol> GenerateSymbolsAuto()
         {
-            ((SupportSymbolConeList)Symbols).GenerateAutoProcessRateUpdate += new ProcessRateEventHandler(OnProcessRateUpdate);
+            ((SupportSymbolConeList)Symbols).GenerateAutoProcessRateUpdate += new PELVILIA.model.SupportBase.ProcessRateEventHandler(OnProcessRateUpdate);
             ((SupportSymbolConeList)Symbols).GenerateAutoDone += new GenerateDoneEventHandler(OnGenerateDone);
             // The abort handler is attached only while generation runs and detached afterwards;
             // every += here has a matching -=.
             AbortTask += Symbols.TaskAbort;
             ((SupportSymbolConeList)Symbols).GenerateAuto();
-            ((SupportSymbolConeList)Symbols).GenerateAutoProcessRateUpdate -= new ProcessRateEventHandler(OnProcessRateUpdate);
+            ((SupportSymbolConeList)Symbols).GenerateAutoProcessRateUpdate -= new PELVILIA.model.SupportBase.ProcessRateEventHandler(OnProcessRateUpdate);
             ((SupportSymbolConeList)Symbols).GenerateAutoDone -= new GenerateDoneEventHandler(OnGenerateDone);
             AbortTask -= Symbols.TaskAbort;
             // Returns a new list holding the same symbol objects, not copies.
@@ -211,7 +211,7 @@ namespace PELVILIA.model.SupportCone
 
         public List<geom.SupportModel> GenerateMeshs(List<PrintModel> modelsList)
         {
-            ((SupportMeshsCone)Meshs).GenerateMeshsProcessRateUpdate += new ProcessRateEventHandler(OnProcessRateUpdate);
+            ((SupportMeshsCone)Meshs).GenerateMeshsProcessRateUpdate += new PELVILIA.model.SupportBase.ProcessRateEventHandler(OnProcessRateUpdate);
             ((SupportMeshsCone)Meshs).GenerateMeshsDone += new GenerateDoneEventHandler(OnGenerateDone);
             AbortTask += Meshs.TaskAbort;
             // Generate returns the whole mesh list, so meshes made by earlier calls are announced
@@ -221,7 +221,7 @@ namespace PELVILIA.model.SupportCone
             {
                 OnSupportModelAddEvent(mod);
             }
-            ((SupportMeshsCone)Meshs).GenerateMeshsProcessRateUpdate -= new ProcessRateEventHandler(OnProcessRateUpdate);
+            ((SupportMeshsCone)Meshs).GenerateMeshsProcessRateUpdate -= new PELVILIA.model.SupportBase.ProcessRateEventHandler(OnProcessRateUpdate);
             ((SupportMeshsCone)Meshs).GenerateMeshsDone -= new GenerateDoneEventHandler(OnGenerateDone);
             AbortTask -= Meshs.TaskAbort;
             return models;
@@ -261,7 +261,7 @@ namespace PELVILIA.model.SupportCone
 
         public override List<geom.SupportModel> GenerateMarkMeshs()
         {
-            ((SupportMeshsMark)SymbolMeshs).GenerateMeshsProcessRateUpdate += new ProcessRateEventHandler(OnProcessRateUpdate);
+            ((SupportMeshsMark)SymbolMeshs).GenerateMeshsProcessRateUpdate += new PELVILIA.model.SupportBase.ProcessRateEventHandler(OnProcessRateUpdate);
             ((SupportMeshsMark)SymbolMeshs).GenerateMeshsDone += new GenerateDoneEventHandler(OnGenerateDone);
             AbortTask += SymbolMeshs.TaskAbort;
             var marks = ((SupportMeshsMark)SymbolMeshs).GenerateMarks();
@@ -269,7 +269,7 @@ namespace PELVILIA.model.SupportCone
             {
                 OnSupportModelAddEvent(mark);
             }
-            ((SupportMeshsMark)SymbolMeshs).GenerateMeshsProcessRateUpdate -= new ProcessRateEventHandler(OnProcessRateUpdate);
+            ((SupportMeshsMark)SymbolMeshs).GenerateMeshsProcessRateUpdate -= new PELVILIA.model.SupportBase.ProcessRateEventHandler(OnProcessRateUpdate);
             ((SupportMeshsMark)SymbolMeshs).GenerateMeshsDone -= new GenerateDoneEventHandler(OnGenerateDone);
             AbortTask -= SymbolMeshs.TaskAbort;
 

@@ -874,7 +874,7 @@ namespace PELVILIA.model.SupportCylinder
             {
                 // With normal editing and internal support off, a body blocked by the model is not
                 // built.
-                if (BelongModel.SupportCylinder.EditorType == PointEditModeCode.Normal && BelongModel.SupportCylinder.InternalSupport == InternalSupportMode.Off)
+                if (BelongModel.SupportCylinder.EditorType == PointEditModeCode.Normal && BelongModel.SupportCylinder.InternalSupport == InternalSupportMode.Disable)
                 {
                     return null;
                 }
@@ -1133,7 +1133,7 @@ namespace PELVILIA.model.SupportCylinder
 
             miniBody.originalModel = SupportModel.ReferenceMesh.Body;
 
-            if (BelongModel.SupportCylinder.EditorType == PointEditModeCode.Normal && BelongModel.SupportCylinder.InternalSupport == InternalSupportMode.Off)
+            if (BelongModel.SupportCylinder.EditorType == PointEditModeCode.Normal && BelongModel.SupportCylinder.InternalSupport == InternalSupportMode.Disable)
             {
                 return null;
             }

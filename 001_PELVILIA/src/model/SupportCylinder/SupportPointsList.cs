@@ -988,8 +988,8 @@ namespace PELVILIA.model.SupportCylinder
         {
             PrintModel model = BelongModel;
 
-            RHVector3 boundMax = model.BoundingBoxWOSupport.MaxPoint;
-            RHVector3 boundMin = model.BoundingBoxWOSupport.MinPoint;
+            RHVector3 boundMax = model.BoundingBoxWOSupport.maxPoint;
+            RHVector3 boundMin = model.BoundingBoxWOSupport.minPoint;
             RHVector3 diffVec = boundMax.Subtract(boundMin);
             // The density setting is cut to a whole number before use, so a fractional setting
             // acts as its integer part.

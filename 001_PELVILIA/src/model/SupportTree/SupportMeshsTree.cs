@@ -5,7 +5,6 @@ using PELVILIA.model;
 using PELVILIA.model.geom;
 using PELVILIA.model.SupportTree;
 using PELVILIA.model.SupportBase;
-using ModelLib.TManager;
 using ModelLib.Common;
 
 

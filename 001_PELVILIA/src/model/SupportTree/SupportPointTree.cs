@@ -2,7 +2,6 @@ using GLNKG;
 using System;
 using System.Collections.Concurrent;
 using PELVILIA.model.geom;
-using PELVILIANobelLib;
 
 namespace PELVILIA.model.SupportTree
 {

@@ -1,5 +1,4 @@
 using GLNKG;
-using MeshIOLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -255,11 +255,11 @@ namespace PELVILIA.model.SupportTree
         /// </summary>
         public override List<SupportSymbol> GenerateSymbolsAuto()
         {
-            this.Symbols.GenerateAutoProcessRateUpdate += new ProcessRateEventHandler(OnProcessRateUpdate);
+            this.Symbols.GenerateAutoProcessRateUpdate += new PELVILIA.model.SupportBase.ProcessRateEventHandler(OnProcessRateUpdate);
             this.Symbols.GenerateAutoDone += new GenerateDoneEventHandler(OnGenerateDone);
             this.AbortTask += new EventHandler(Symbols.TaskAbort);
             Symbols.GenerateAuto();
-            this.Symbols.GenerateAutoProcessRateUpdate -= new ProcessRateEventHandler(OnProcessRateUpdate);
+            this.Symbols.GenerateAutoProcessRateUpdate -= new PELVILIA.model.SupportBase.ProcessRateEventHandler(OnProcessRateUpdate);
             this.Symbols.GenerateAutoDone -= new GenerateDoneEventHandler(OnGenerateDone);
             this.AbortTask -= new EventHandler(Symbols.TaskAbort);
             return this.Symbols.ToList;
