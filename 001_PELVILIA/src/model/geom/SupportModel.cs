@@ -195,11 +195,8 @@ namespace PELVILIA.model.geom
         /// </summary>
         public void Clear()
         {
-            if (originalModel == null)
-            {
-                ActiveModel.Clear();
-            }
             originalModel = null;
+            ActiveModel.Clear();
         }
 
         private static bool Overlaps(RHBoundingBox a, RHBoundingBox b)
