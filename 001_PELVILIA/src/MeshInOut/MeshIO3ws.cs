@@ -306,6 +306,10 @@ namespace PELVILIA.MeshInOut
             catch
             {
             }
+            finally
+            {
+                if (fs != null) fs.Close();
+            }
             if (Status == MeshIOBase.STATUS.Doing)
             {
                 Status = MeshIOBase.STATUS.Completed;
@@ -375,8 +379,8 @@ namespace PELVILIA.MeshInOut
                             err = parseSessionHeader(r, out type, out length);
                         }
 
-                        // 4. Model data
-                        if (r.BaseStream.Length < r.BaseStream.Position + length)
+                        // 4. Model data (the loop also ends on an unknown section)
+                        if (err != ErrorCode.NoError || r.BaseStream.Length < r.BaseStream.Position + length)
                         {
                             return -1;
                         }
@@ -832,9 +836,9 @@ namespace PELVILIA.MeshInOut
             if (this.UpdateProcessRate != null)
             {
                 // Overall percent: (stl percent + models done * 100) / total. For 3 models, 50% of
-                // the second gives (50 + 200) / 3 = 83. mergedCount is already raised for the
+                // the second gives (50 + 100) / 3 = 50. mergedCount is already raised for the
                 // current model.
-                this.UpdateProcessRate((value + mergedCount * 100) / modelCountTotal);
+                this.UpdateProcessRate((value + (mergedCount - 1) * 100) / modelCountTotal);
             }
         }
     }
