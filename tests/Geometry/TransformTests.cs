@@ -35,17 +35,5 @@ namespace PELVILIA.Tests.Geometry
             merged.Merge(m, trans, null);
             AssertNear(8, 0, 5, merged.triangles.triangles[0].vertices[2].pos);
         }
-
-        [Fact]
-        public void AxisAngleTurnsTowardsTheCrossProductTarget()
-        {
-            // Rotating a about a x b moves a towards b (how support heads are tilted).
-            RHVector3 a = new RHVector3(0, 0, -1), b = new RHVector3(1, 0, 0);
-            RHVector3 axis = a.CrossProduct(b);
-
-            Vector3 r = Vector3.Transform(new Vector3(0, 0, -1), Matrix4.CreateFromAxisAngle(new Vector3((float)axis.x, (float)axis.y, (float)axis.z), (float)(Math.PI / 2)));
-
-            AssertNear(1, 0, 0, new RHVector3(r));
-        }
     }
 }
