@@ -174,6 +174,8 @@ namespace PELVILIA.Tests.Supports
             Assert.False(branchMesh.ActiveModel.branchSupError);
             model.SupportTree.OnAdjustGenerateTreeMesh(models, branch);
             Assert.Equal(3, model.SupportTree.Meshs.Count);
+            model.SupportTree.ClearMarks();
+            Assert.Equal(2, model.SupportTree.GenerateMarkMeshs().Count);
 
             model.SupportTree.RemoveMark(trunkMark, trunk);
             Assert.Single(model.SupportTree.Symbols);
