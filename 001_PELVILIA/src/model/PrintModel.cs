@@ -146,25 +146,32 @@ namespace PELVILIA.model
         public void UpdateBoundingBox()
         {
             BoundingBoxWOSupport = WorldBox(ActiveModel, trans);
-            RHBoundingBox total = WorldBox(ActiveModel, trans);
-            if (SupportCylinder == null)
+            RHBoundingBox total = new RHBoundingBox();
+            AddBox(total, BoundingBoxWOSupport);
+            if (SupportCylinder != null)
             {
-                BoundingBox = total;
-                return;
-            }
-            foreach (Support sup in new Support[] { SupportCylinder, SupportCone, SupportTree })
-            {
-                foreach (SupportModel supModel in sup.Meshs)
+                foreach (Support sup in new Support[] { SupportCylinder, SupportCone, SupportTree })
                 {
-                    supModel.UpdateBoundingBox();
-                    if (supModel.ActiveModel.vertices.Count > 0)
+                    foreach (SupportModel supModel in sup.Meshs)
                     {
-                        total.Add(supModel.BoundingBox.minPoint.x, supModel.BoundingBox.minPoint.y, supModel.BoundingBox.minPoint.z);
-                        total.Add(supModel.BoundingBox.maxPoint.x, supModel.BoundingBox.maxPoint.y, supModel.BoundingBox.maxPoint.z);
+                        supModel.UpdateBoundingBox();
+                        AddBox(total, supModel.BoundingBox);
                     }
                 }
             }
             BoundingBox = total;
+        }
+
+        /// <summary>
+        /// Grows total to hold box, unless box is empty.
+        /// </summary>
+        private static void AddBox(RHBoundingBox total, RHBoundingBox box)
+        {
+            if (box.minPoint.x <= box.maxPoint.x)
+            {
+                total.Add(box.minPoint.x, box.minPoint.y, box.minPoint.z);
+                total.Add(box.maxPoint.x, box.maxPoint.y, box.maxPoint.z);
+            }
         }
 
         private static RHBoundingBox WorldBox(TopoModel mesh, GLNKG.Matrix4 m)

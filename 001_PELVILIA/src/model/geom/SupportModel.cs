@@ -101,7 +101,7 @@ namespace PELVILIA.model.geom
         /// </summary>
         public bool rotateIntersectModels(List<PrintModel> models)
         {
-            rotateModel();
+            // The collision test rebuilds the matrix, orientation included.
             return BBintersectModels(models);
         }
 
