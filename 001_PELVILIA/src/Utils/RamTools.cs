@@ -1,68 +1,34 @@
 using System;
-using System.IO;
-using System.Runtime.InteropServices;
+using System.Diagnostics;
 
 namespace PELVILIA.Utils
 {
     public static class RamTools
     {
         /// <summary>
-        /// Below this much available physical memory a load is not continued.
+        /// Below this much available physical memory, in MB, a load is not continued.
         /// </summary>
-        public const long MinAvailableBytes = 256L * 1024 * 1024;
+        public const double MinAvailableMB = 256;
 
         /// <summary>
-        /// False when the machine's available physical memory is below MinAvailableBytes. Read
-        /// from /proc/meminfo (Linux) or GlobalMemoryStatusEx (Windows); true when it cannot be
-        /// measured.
+        /// False when the machine's available physical memory is below MinAvailableMB; true when it
+        /// cannot be measured. Read from the same counters as the config part's SystemSettings.
         /// </summary>
         public static bool IsRamSizeValid()
         {
-            long available = -1;
             try
             {
-                if (File.Exists("/proc/meminfo"))
-                {
-                    foreach (string line in File.ReadAllLines("/proc/meminfo"))
-                    {
-                        if (line.StartsWith("MemAvailable:"))
-                        {
-                            // "MemAvailable:   1234567 kB"
-                            available = long.Parse(line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)[1]) * 1024;
-                        }
-                    }
-                }
-                else
-                {
-                    MEMORYSTATUSEX status = new MEMORYSTATUSEX();
-                    status.dwLength = (uint)Marshal.SizeOf(typeof(MEMORYSTATUSEX));
-                    if (GlobalMemoryStatusEx(ref status))
-                    {
-                        available = (long)status.ullAvailPhys;
-                    }
-                }
+                // Mono names its own counter, in bytes; Windows counts in MB.
+                if (Type.GetType("Mono.Runtime") != null)
+                    using (PerformanceCounter counter = new PerformanceCounter("Mono Memory", "Available Physical Memory"))
+                        return counter.NextValue() / (1024 * 1024) >= MinAvailableMB;
+                using (PerformanceCounter counter = new PerformanceCounter("Memory", "Available MBytes"))
+                    return counter.NextValue() >= MinAvailableMB;
             }
             catch (Exception)
             {
+                return true;
             }
-            return available < 0 || available >= MinAvailableBytes;
         }
-
-        [StructLayout(LayoutKind.Sequential)]
-        private struct MEMORYSTATUSEX
-        {
-            public uint dwLength;
-            public uint dwMemoryLoad;
-            public ulong ullTotalPhys;
-            public ulong ullAvailPhys;
-            public ulong ullTotalPageFile;
-            public ulong ullAvailPageFile;
-            public ulong ullTotalVirtual;
-            public ulong ullAvailVirtual;
-            public ulong ullAvailExtendedVirtual;
-        }
-
-        [DllImport("kernel32.dll", SetLastError = true)]
-        private static extern bool GlobalMemoryStatusEx(ref MEMORYSTATUSEX status);
     }
 }
