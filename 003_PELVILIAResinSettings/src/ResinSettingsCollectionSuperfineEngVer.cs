@@ -28,12 +28,12 @@ namespace PELVILIA.ResinSettings
         }
 
         /// <summary>
-        /// X1 and G1 are supported here but not in the normal Superfine collection. E2, G2, D3, P3
+        /// A1 and G1 are supported here but not in the normal Superfine collection. E2, G2, D3, P3
         /// and K1 are not.
         /// </summary>
         protected override ResinVersion[] CreateSupportedResinType()
         {
-            return new ResinVersion[] { ResinVersion.X1, ResinVersion.E1, ResinVersion.F1, ResinVersion.G1 };
+            return new ResinVersion[] { ResinVersion.A1, ResinVersion.E1, ResinVersion.F1, ResinVersion.G1 };
         }
     }
 }

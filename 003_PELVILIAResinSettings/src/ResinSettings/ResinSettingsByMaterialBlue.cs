@@ -5,7 +5,7 @@ using PELVILIA.ResinSettings.LayerHeightRestriction;
 namespace PELVILIA.ResinSettings.ResinSettings
 {
     /// <summary>
-    /// Blue resin comes only in version X1. Every one of its layer heights offers Normal and Fine.
+    /// Blue resin comes only in version A1. Every one of its layer heights offers Normal and Fine.
     /// </summary>
     public class ResinSettingsByMaterialBlue : ResinSettingsByMaterialBase
     {
@@ -16,7 +16,7 @@ namespace PELVILIA.ResinSettings.ResinSettings
 
         public override ResinVersion[] Versions
         {
-            get { return new ResinVersion[] { ResinVersion.X1};  }
+            get { return new ResinVersion[] { ResinVersion.A1};  }
         }
 
         public override double[] LayerHeight

@@ -5,7 +5,7 @@ using PELVILIA.ResinSettings.LayerHeightRestriction;
 namespace PELVILIA.ResinSettings.ResinSettings
 {
     /// <summary>
-    /// Clear resin. X1 offers Normal and Fine at every height. E1 adds Superfine at the two lower
+    /// Clear resin. A1 offers Normal and Fine at every height. E1 adds Superfine at the two lower
     /// heights.
     /// </summary>
     public class ResinSettingsByMaterialClear : ResinSettingsByMaterialBase
@@ -17,7 +17,7 @@ namespace PELVILIA.ResinSettings.ResinSettings
 
         public override ResinVersion[] Versions
         {
-            get { return new ResinVersion[] { ResinVersion.X1, ResinVersion.E1 }; }
+            get { return new ResinVersion[] { ResinVersion.A1, ResinVersion.E1 }; }
         }
 
         public override double[] LayerHeight

@@ -5,7 +5,7 @@ using PELVILIA.ResinSettings.LayerHeightRestriction;
 namespace PELVILIA.ResinSettings.ResinSettings
 {
     /// <summary>
-    /// Grey resin. X1 offers Normal and Fine, while E2 offers only Normal at every height.
+    /// Grey resin. A1 offers Normal and Fine, while E2 offers only Normal at every height.
     /// </summary>
     public class ResinSettingsByMaterialGray : ResinSettingsByMaterialBase
     {
@@ -16,7 +16,7 @@ namespace PELVILIA.ResinSettings.ResinSettings
 
         public override ResinVersion[] Versions
         {
-            get { return new ResinVersion[] { ResinVersion.X1, ResinVersion.E2 }; }
+            get { return new ResinVersion[] { ResinVersion.A1, ResinVersion.E2 }; }
         }
 
         public override double[] LayerHeight
