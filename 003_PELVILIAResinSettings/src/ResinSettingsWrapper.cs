@@ -84,7 +84,7 @@ namespace PELVILIA.ResinSettings
 
         public int[] GetPowerTable(ResinVersion name, ResinMaterialType material, double layerHeight, PrintQuality quality)
         {
-            return _PowerTableBase.GetTable(name, material, layerHeight, quality);
+            return _PowerTableBase == null ? new int[0] : _PowerTableBase.GetTable(name, material, layerHeight, quality);
         }
 
 
