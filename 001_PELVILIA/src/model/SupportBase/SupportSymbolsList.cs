@@ -93,9 +93,13 @@ namespace PELVILIA.model.SupportBase
             return true;
         }
 
+        /// <summary>
+        /// Removes the first stored symbol identical to item, which may be a copy of it.
+        /// </summary>
         public virtual bool Remove(SupportSymbol item)
         {
-            return _items.Remove(item);
+            SupportSymbol stored = _items.FirstOrDefault(data => data.IsIdentical(item));
+            return stored != null && _items.Remove(stored);
         }
 
         public void RemoveAt(int index)
