@@ -22,9 +22,15 @@ namespace PELVILIA.Tests.ResinSettings
         }
 
         [Fact]
-        public void CastableVersionsOfCastPro()
+        public void VersionsOfAMaterialOnAPrinter()
         {
             Assert.Equal(new[] { ResinVersion.F1 }, On(PrinterType.ND_CAST_PRO_100xP).GetResinTypes(ResinMaterialType.L_CASTABLE));
+            foreach (ResinMaterialType material in new[] { ResinMaterialType.L_CLEAR, ResinMaterialType.L_GREY, ResinMaterialType.L_BLUE })
+            {
+                Assert.Equal(new[] { ResinVersion.A1 }, On(PrinterType.PT_N10).GetResinTypes(material));
+            }
+            Assert.Equal(new[] { ResinVersion.A1 }, On(PrinterType.PT_N10A).GetResinTypes(ResinMaterialType.L_BLUE));
+            Assert.Equal(new[] { ResinVersion.A1, ResinVersion.E1 }, On(PrinterType.ND_SUPER_FINE).GetResinTypes(ResinMaterialType.L_CLEAR));
         }
 
         [Fact]
@@ -38,6 +44,8 @@ namespace PELVILIA.Tests.ResinSettings
         {
             Assert.Equal(new[] { PrintQuality.QUALITY_STANDARD, PrintQuality.QUALITY_SUPERFINE },
                 On(PrinterType.ND_CAST_PRO_100xP).GetPrintQuality(ResinMaterialType.L_CASTABLE, ResinVersion.F1, 0.05));
+            Assert.Equal(new[] { PrintQuality.QUALITY_STANDARD, PrintQuality.QUALITY_FINE },
+                On(PrinterType.ND_SUPER_FINE).GetPrintQuality(ResinMaterialType.L_CLEAR, ResinVersion.A1, 0.05));
         }
 
         [Fact]
@@ -53,6 +61,12 @@ namespace PELVILIA.Tests.ResinSettings
             Assert.Empty(w.GetPowerTable("F1", 2, 0.05, 0));
             Assert.Empty(w.GetPowerTable("F1", 0, 0.05, 2));
             Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => w.ParseMaterialType(2));
+
+            Assert.Equal(new[] { 0, 0, 8, 19000, 1, 50, 30000, 1, 50, 30000, 1, 0, 0, 60, 0, 900, 2, 30, 0, 2, 30, 0, 4, 0, 0, 70, 0, 0, 4, 4, 7, 7 },
+                On(PrinterType.ND_SUPER_FINE).GetPowerTable(ResinVersion.A1, ResinMaterialType.L_CLEAR, 0.05, PrintQuality.QUALITY_STANDARD));
+            w = On(PrinterType.PT_N10);
+            Assert.Empty(w.GetPowerTable(ResinVersion.A1, ResinMaterialType.L_MAGENTA, 0.05, PrintQuality.QUALITY_STANDARD));
+            Assert.Empty(w.GetPowerTable("A1", 2, 0.05, 0));
         }
 
         [Theory]

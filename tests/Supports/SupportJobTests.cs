@@ -148,6 +148,13 @@ namespace PELVILIA.Tests.Supports
             model.SupportCone.RemoveMark(marks[1]);
             Assert.Single(model.SupportCone.Symbols);
             Assert.Single(model.SupportCone.SymbolMeshs);
+            model.SupportCone.Remove(a);
+            Assert.Empty(model.SupportCone.Symbols);
+            model.SupportCone.AddMark(b);
+            model.SupportCone.EditorType = PointEditModeCode.User;
+            model.SupportCone.Remove(b);
+            Assert.Empty(model.SupportCone.Symbols);
+            Assert.Single(model.SupportCone.SymbolMeshs);
             model.SupportCone.Clear();
             Assert.Empty(model.SupportCone.Symbols);
             Assert.Empty(model.SupportCone.Meshs);
