@@ -31,7 +31,7 @@ namespace PELVILIA.model
             get
             {
                 Cube cube;
-                if (!_cubes.TryGetValue((z * YNum + y) * XNum + x, out cube))
+                if (!_cubes.TryGetValue(Key(x, y, z), out cube))
                 {
                     cube = new Cube(_min.x + x * _span, _min.y + y * _span, _min.z + z * _span, _span);
                 }
@@ -45,8 +45,13 @@ namespace PELVILIA.model
         public void Add(int x, int y, int z, Tuple<int, int> entry)
         {
             Cube cube = this[x, y, z];
-            _cubes[(z * YNum + y) * XNum + x] = cube;
+            _cubes[Key(x, y, z)] = cube;
             cube.verIdxTriIdxList.Add(entry);
+        }
+
+        private int Key(int x, int y, int z)
+        {
+            return (z * YNum + y) * XNum + x;
         }
 
         public void Clean()

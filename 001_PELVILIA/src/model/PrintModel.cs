@@ -145,7 +145,7 @@ namespace PELVILIA.model
 
         public void UpdateBoundingBox()
         {
-            BoundingBoxWOSupport = WorldBox(ActiveModel, trans);
+            BoundingBoxWOSupport = WorldBox();
             RHBoundingBox total = new RHBoundingBox();
             AddBox(total, BoundingBoxWOSupport);
             if (SupportCylinder != null)
@@ -174,13 +174,14 @@ namespace PELVILIA.model
             }
         }
 
-        private static RHBoundingBox WorldBox(TopoModel mesh, GLNKG.Matrix4 m)
+        private RHBoundingBox WorldBox()
         {
             RHBoundingBox box = new RHBoundingBox();
-            foreach (TopoVertex v in mesh.vertices)
+            RHVector3 p = new RHVector3(0, 0, 0);
+            foreach (TopoVertex v in ActiveModel.vertices)
             {
-                GLNKG.Vector4 p = GLNKG.Vector4.Transform(new GLNKG.Vector4((float)v.pos.x, (float)v.pos.y, (float)v.pos.z, 1), m);
-                box.Add(p.X, p.Y, p.Z);
+                TransformPoint(v.pos, p);
+                box.Add(p.x, p.y, p.z);
             }
             return box;
         }
