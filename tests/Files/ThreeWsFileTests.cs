@@ -96,7 +96,7 @@ namespace PELVILIA.Tests.Files
         }
 
         [Fact]
-        public void NewerVersionAndNon3wsFileAreRefused()
+        public void NewerVersionTruncatedAndNon3wsFilesAreRefused()
         {
             WithFile(file =>
             {
@@ -111,7 +111,17 @@ namespace PELVILIA.Tests.Files
                 Assert.False(MeshIO3ws.IsFormatVersionSupport(file));
                 io.Load(file, mesh, null);
                 Assert.Equal(0, mesh.triangles.Count);
+                Assert.Equal(MeshIOBase.STATUS.Abort, io.Status);
                 Assert.Equal(-1, io.LoadSupport(file, pm, true));
+
+                // Without its end tag.
+                Save(file, pm);
+                data = File.ReadAllBytes(file);
+                Array.Resize(ref data, data.Length - 2);
+                File.WriteAllBytes(file, data);
+                io.Load(file, mesh, null);
+                Assert.Equal(0, mesh.triangles.Count);
+                Assert.Equal(MeshIOBase.STATUS.Abort, io.Status);
 
                 io.Save(file, pm.originalModel, new StlSetting { Binary = true }, null);
                 Assert.Equal(-1, io.LoadSupport(file, pm, true));

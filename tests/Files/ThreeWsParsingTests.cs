@@ -50,6 +50,7 @@ namespace PELVILIA.Tests.Files
                 TopoModel mesh = new TopoModel();
                 io.Load(file, mesh, null);
                 Assert.Equal(triangles, mesh.triangles.Count);
+                Assert.Equal(triangles == 1 ? MeshIOBase.STATUS.Completed : MeshIOBase.STATUS.Abort, io.Status);
                 Assert.Equal(fileTag == 0x3D, MeshIO3ws.IsFormatVersionSupport(file));
                 if (supportResult.HasValue)
                 {

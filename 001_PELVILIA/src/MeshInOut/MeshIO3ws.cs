@@ -127,9 +127,8 @@ namespace PELVILIA.MeshInOut
             }
             else
             {
-                // An odd count copies half of a UTF-16 character; only the trailing byte is forced
-                // to zero.
-                copiedBytes = 255;
+                // Whole UTF-16 characters only, leaving the last two bytes as the terminator.
+                copiedBytes = 254;
                 bufWithNull[255] = 0;
             }
             Array.Copy( buf, bufWithNull, copiedBytes );
@@ -256,7 +255,7 @@ namespace PELVILIA.MeshInOut
                 ErrorCode err = ErrorCode.NoError;
                 fs = System.IO.File.OpenRead(filename);
                 // Validates the whole layout first and restores the stream position on success.
-                err = Check3WSFileType(fs); if (err != ErrorCode.NoError) return;
+                err = Check3WSFileType(fs); if (err != ErrorCode.NoError) { Status = MeshIOBase.STATUS.Abort; return; }
                 r = new System.IO.BinaryReader(fs);
                 UInt32 length;
                 SessionType type;
@@ -267,10 +266,12 @@ namespace PELVILIA.MeshInOut
                 err = parseFileHeader(r, out major, out minus);
                 if (err != ErrorCode.NoError)
                 {
+                    Status = MeshIOBase.STATUS.Abort;
                     return;
                 }
                 if (major*16 + minus > MeshIO3ws.VersionMajor * 16 + MeshIO3ws.VersionMinor )
                 {
+                    Status = MeshIOBase.STATUS.Abort;
                     return;
                 }
                 VersionMajorCurr = major;
@@ -284,10 +285,12 @@ namespace PELVILIA.MeshInOut
                 {
                     if (type != SessionType.FileInfo && type != SessionType.Platform && type != SessionType.Material && type != SessionType.ObjInfo)
                     {
+                        Status = MeshIOBase.STATUS.Abort;
                         return;
                     }
                     if (r.BaseStream.Length < r.BaseStream.Position + length)
                     {
+                        Status = MeshIOBase.STATUS.Abort;
                         return;
                     }
 
@@ -305,6 +308,7 @@ namespace PELVILIA.MeshInOut
             }
             catch
             {
+                Status = MeshIOBase.STATUS.Abort;
             }
             finally
             {
@@ -562,8 +566,6 @@ namespace PELVILIA.MeshInOut
         private ErrorCode Check3WSFileType(System.IO.FileStream fs)
         {
             ErrorCode err = ErrorCode.NoError;
-            // Always return NoError at the end after any exception, so a malformed file can pass
-            // this check.
             if (fs == null)
             {
                 return (ErrorCode.InputFileErrorFormatError);
@@ -600,9 +602,7 @@ namespace PELVILIA.MeshInOut
                 {
                     if (type != SessionType.FileInfo && type != SessionType.Platform && type != SessionType.Material && type != SessionType.ObjInfo)
                     {
-                        // An unexpected section type returns the current err, which is NoError
-                        // here.
-                        return (err);
+                        return (ErrorCode.InputFileErrorFormatError);
                     }
                     if (r.BaseStream.Length < r.BaseStream.Position + length)
                     {
@@ -674,6 +674,7 @@ namespace PELVILIA.MeshInOut
             }
             catch
             {
+                return (ErrorCode.InputFileErrorFormatError);
             }
             return ErrorCode.NoError;
         }
