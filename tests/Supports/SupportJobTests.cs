@@ -18,6 +18,10 @@ namespace PELVILIA.Tests.Supports
     [Collection("Scene")]
     public class SupportJobTests
     {
+        private class Drawer : IDraw
+        {
+        }
+
         /// <summary>
         /// A closed box from (x0, y0, z0) to (x1, y1, z1) with outward faces, added to mesh.
         /// </summary>
@@ -131,7 +135,13 @@ namespace PELVILIA.Tests.Supports
             SupportSymbolCone a = new SupportSymbolCone(new RHVector3(-2, 0, 10), new RHVector3(0, 0, -1), 0.5, 1.5);
             SupportSymbolCone b = new SupportSymbolCone(new RHVector3(2, 0, 10), new RHVector3(0, 0, -1), 0.5, 1.5);
             model.SupportCone.AddPoint(a);
+            a.Translate(1, 0, 0);
+            Assert.Equal(-2, ((SupportSymbolCone)model.SupportCone.Symbols[0]).Position.x, 3);
+            a.Translate(-1, 0, 0);
+            Drawer drawer = new Drawer();
+            model.SupportCone.SetDrawer(drawer);
             SupportModel markB = model.SupportCone.AddMark(b);
+            Assert.Same(drawer, markB.Drawer);
 
             List<SupportModel> cones = model.SupportCone.GenerateMeshs(models);
             Assert.Equal(2, cones.Count);
@@ -169,6 +179,9 @@ namespace PELVILIA.Tests.Supports
             SupportSymbolTree trunk = new SupportSymbolTree(new RHVector3(0, 0, 0), new RHVector3(0, 0, 6), new RHVector3(0, 0, 6), new RHVector3(0, 0, 1), 0.5, 0.5, 6) { Type = SupportSymbol.SymbolType.TreeTrunk, DepthAdjustNor = new RHVector3(0, 0, 1) };
             SupportSymbolTree branch = new SupportSymbolTree(new RHVector3(0, 0, 6), new RHVector3(0, 0, 10), new RHVector3(3, 0, 10), new RHVector3(3, 0, 4), 0.2, 0.3, 5) { Type = SupportSymbol.SymbolType.TreeBranch, DepthAdjustNor = new RHVector3(0, 0, 1) };
             SupportModel trunkMark = model.SupportTree.AddTreeSymbol(trunk);
+            trunk.Translate(1, 0, 0);
+            Assert.Equal(0, ((SupportSymbolTree)model.SupportTree.Symbols[0]).RootPosition.x, 3);
+            trunk.Translate(-1, 0, 0);
             model.SupportTree.Add(new List<SupportSymbol> { branch });
             SupportModel pointMark = model.SupportTree.AddPoint(new SupportPointTree(new RHVector3(-3, 0, 10), new RHVector3(0, 0, -1), 1.0));
 
@@ -200,6 +213,11 @@ namespace PELVILIA.Tests.Supports
             Assert.False(model.SupportCylinder.AddWithCheckDistance(new SupportPoint(new RHVector3(0.5, 0, 10.1), new RHVector3(0, 0, -1), 2.0)));
             Assert.True(model.SupportCylinder.AddWithCheckDistance(new SupportPoint(new RHVector3(0.5, 0, 10.3), new RHVector3(0, 0, -1), 2.0)));
 
+            SupportPoint copy = new SupportPoint((SupportPoint)model.SupportCylinder.Symbols[0]);
+            copy.Translate(1, 0, 0);
+            Assert.Equal(0, ((SupportPoint)model.SupportCylinder.Symbols[0]).Position.x, 3);
+            Assert.False(copy.IsIdentical(model.SupportCylinder.Symbols[0]));
+
             SupportSymbolCone cone = new SupportSymbolCone(new RHVector3(3, 0, 10), new RHVector3(0, 0, -1), 0.5, 1.5);
             SupportModel mark = model.SupportCone.AddMark(cone);
             SupportModel coneMesh = model.SupportCone.GenerateMeshs(new List<PrintModel> { model })[0];
@@ -207,10 +225,17 @@ namespace PELVILIA.Tests.Supports
 
             model.SupportCone.Translate(1, 2, 0);
             model.SupportCone.Rotate(0, 0, 90);
+            // A slanted branch from (0, 0, 6) to (3, 0, 10) turns about the model position as a whole.
+            SupportSymbolTree slanted = new SupportSymbolTree(new RHVector3(0, 0, 6), new RHVector3(3, 0, 10), new RHVector3(3, 0, 10), new RHVector3(3, 0, 4), 0.2, 0.3, 5) { Type = SupportSymbol.SymbolType.TreeBranch };
+            model.SupportTree.Add(new List<SupportSymbol> { slanted });
+            model.SupportTree.Rotate(0, 0, 90);
+            Assert.Equal(0, slanted.RootPosition.Subtract(new RHVector3(0, 0, 6)).Length, 3);
+            Assert.Equal(0, slanted.TopPosition.Subtract(new RHVector3(0, -3, 10)).Length, 3);
 
             // Moved by (1, 2, 0) to (4, 2, 10), then turned -90 degrees about the model position.
-            Assert.Equal(0, cone.Position.Subtract(new RHVector3(2, -4, 10)).Length, 3);
-            Assert.Equal(0, mark.BoundingBox.Center.Subtract(cone.Position).Length, 3);
+            RHVector3 stored = ((SupportSymbolCone)model.SupportCone.Symbols[0]).Position;
+            Assert.Equal(0, stored.Subtract(new RHVector3(2, -4, 10)).Length, 3);
+            Assert.Equal(0, mark.BoundingBox.Center.Subtract(stored).Length, 3);
             Assert.Equal(0, coneMesh.BoundingBox.Center.Subtract(new RHVector3(meshCenter.y + 2, -meshCenter.x - 1, meshCenter.z)).Length, 3);
         }
 

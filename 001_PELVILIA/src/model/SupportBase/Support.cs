@@ -82,13 +82,10 @@ namespace PELVILIA.model.SupportBase
             SymbolMeshs.SetDrawer(parent.Drawer);
         }
 
-        /// <summary>
-        /// Only the support meshes get the new drawer; the mark meshes keep the one passed in at
-        /// construction.
-        /// </summary>
         public virtual void SetDrawer(IDraw newDrawer)
         {
             this.Meshs.SetDrawer(newDrawer);
+            this.SymbolMeshs.SetDrawer(newDrawer);
 
         }
         #endregion

@@ -201,13 +201,14 @@ namespace PELVILIA.model.SupportBase
 
         /// <summary>
         /// The symbol is added to Symbols before the mesh is built; a throwing GenerateSymbolMesh
-        /// leaves it registered.
+        /// leaves it registered. The mark is kept among the items.
         /// </summary>
         public virtual SupportModel AddMark(SupportSymbol symbol)
         {
             Symbols.Add(symbol);
             SupportModel generatedMark = GenerateSymbolMesh(symbol);
             generatedMark.parentModel = BelongModel;
+            Add(generatedMark);
             return generatedMark;
         }
 

@@ -41,10 +41,8 @@ namespace PELVILIA.model.SupportCone
         public SupportSymbolCone(SupportSymbolCone symbol)
             : base()
         {
-            // Position and direction are shared with the source, not duplicated, so Translate or
-            // Read on one copy also moves the other.
-            this._position = symbol._position;
-            _direction = symbol._direction;
+            this._position = new RHVector3(symbol._position);
+            _direction = new RHVector3(symbol._direction);
             _radius_top = symbol._radius_top;
             _radius_base = symbol._radius_base;
             DepthAdjust = symbol.DepthAdjust;

@@ -25,9 +25,8 @@ namespace PELVILIA.model.SupportCylinder
 
 		public SupportPoint (SupportPoint pt)
 		{ 
-			// The vectors are shared with pt, not copied, so Translate on one moves the other.
-			this.position = pt.position;
-			this.direction = pt.direction;
+			this.position = new RHVector3 (pt.position);
+			this.direction = new RHVector3 (pt.direction);
 			this.diameter = pt.diameter;
 		}
 

@@ -80,15 +80,15 @@ namespace PELVILIA.model.SupportTree
             SymbolError = false;
         }
         /// <summary>
-        /// The copy shares the same RHVector3 instances as the source, so Translate or Read on one
-        /// also moves the other.
+        /// The copy has its own positions and direction; only DepthAdjustNor is shared with the
+        /// source.
         /// </summary>
         public SupportSymbolTree(SupportSymbolTree symbol)
         {
-            _position = symbol._position;
-            _rootposition = symbol._rootposition;
-            _topposition = symbol._topposition;
-            _direction = symbol._direction;
+            _position = new RHVector3(symbol._position);
+            _rootposition = new RHVector3(symbol._rootposition);
+            _topposition = new RHVector3(symbol._topposition);
+            _direction = new RHVector3(symbol._direction);
             DepthAdjustNor = symbol.DepthAdjustNor;
             DepthAdjust = symbol.DepthAdjust;
             _radius_top = symbol._radius_top;
@@ -197,8 +197,7 @@ namespace PELVILIA.model.SupportTree
             Vector4 vec_new = Vector4.Transform(vec_tmp, m);
             _rootposition.x = vec_new.X + belongModel.Position.x;
             _rootposition.y = vec_new.Y + belongModel.Position.y;
-            // The top point is given the rotated root's x and y, so after this the top lies
-            // straight above the root; its z stays as it was.
+            vec_new = Vector4.Transform(new Vector4((float)(_topposition.x - belongModel.Position.x), (float)(_topposition.y - belongModel.Position.y), (float)(_topposition.z - belongModel.Position.z), 0f), m);
             _topposition.x = vec_new.X + belongModel.Position.x;
             _topposition.y = vec_new.Y + belongModel.Position.y;
 
