@@ -125,8 +125,7 @@ namespace PELVILIA.model.SupportCone
 
             base.Status = STATUS.Busy;
 
-            // The total counts two parts per point, but only one increment per point, so the
-            // reported rate tops out at 25.
+            // Two parts per point, the top sphere and the cone.
             int sum_part = Symbols.Count * 2;
             int cur_part = 0;
 
@@ -149,6 +148,7 @@ namespace PELVILIA.model.SupportCone
                 }
 
                 AddTopSphere(conesupportmodel, boundary, (testCircularSymbol.RadiusTop));
+                ++cur_part;
 
                 AddCone(conesupportmodel, boundary, (testCircularSymbol.RadiusTop), (testCircularSymbol.RadiusBase));
 

@@ -50,6 +50,8 @@ namespace PELVILIA.model.SupportCone
             foreach (SupportSymbolCone tmp in Symbols)
             {
                 AddMark(tmp);
+                // An abort ends the run after AddMark has reported it, and is cleared for the next.
+                if (Command == COMMAND.Abort) { Command = COMMAND.None; break; }
                 if (symCount++ % divider == 0)
                 {
                     // symCount is incremented before this division, so the first report already

@@ -125,7 +125,7 @@ namespace PELVILIA.model.SupportCylinder
 
                     // Scales the slope so its horizontal reach ends at the neighbour's x (or y),
                     // which puts the target on the neighbour's axis at a lower height.
-                    if (branchDir.x > branchDir.y)
+                    if (Math.Abs(branchDir.x) > Math.Abs(branchDir.y))
                     {
                         var ratio = (record.Third.x - headPos.x) / branchDir.x;
                         branchDir.Scale(ratio);
@@ -344,9 +344,8 @@ namespace PELVILIA.model.SupportCylinder
                     total = Symbols.Count * 2;
                 }
                 if (total == 0) { total = 1; }    // prevent dividing by zero
-                // For example, 3 of 10 points done with total 20 gives 3*50/20 = 7 percent, after
-                // integer division.
-                OnGenerateMeshsProcessRateUpdate(this, new ProcessRateEventArgs((uint)(currentDoneRes * 50 / total)));
+                // For example, 3 of 10 points done with total 20 gives 3*100/20 = 15 percent.
+                OnGenerateMeshsProcessRateUpdate(this, new ProcessRateEventArgs((uint)(currentDoneRes * 100 / total)));
 
                 if (Command == COMMAND.Abort)
                 {
@@ -374,7 +373,7 @@ namespace PELVILIA.model.SupportCylinder
                 if (supConnBranchCount[connectorID] < MAX_BRANCH_PER_SUPPORT)
                 {
                     genBranchesFor(parentRadiusHeadHeiInWor.First, parentRadiusHeadHeiInWor.Second, parentRadiusHeadHeiInWor.Third, parentRadiusHeadHeiInWor.Fourth);
-                    OnGenerateMeshsProcessRateUpdate(this, new ProcessRateEventArgs((uint)((++currentDoneRes) * 50 / total + 50)));
+                    OnGenerateMeshsProcessRateUpdate(this, new ProcessRateEventArgs((uint)((++currentDoneRes) * 100 / total)));
                     if (Command == COMMAND.Abort)
                     {
                         _items.Clear();
@@ -616,7 +615,7 @@ namespace PELVILIA.model.SupportCylinder
                             checkIntersect = true;
                             break;
                         case 2:
-                            if ((rotateAngle - rotateRadius) >= -maxAngle)
+                            if ((rotateAngle - rotateRadius) <= -maxAngle)
                                 continue;
                             rotateSelect = -rotateRadius;
                             checkIntersect = true;

@@ -905,7 +905,7 @@ namespace PELVILIA.model.SupportCylinder
             {
                 // The key depends on the order of the vertex ids, so the same edge with its ends
                 // swapped gives a different key and is not filtered.
-                long number = Convert.ToInt64((tempEdgeList2[i].v1.id) * 100000 * 5915587277 + Convert.ToInt64((tempEdgeList2[i].v2.id) * 100000 * 1500450271));//calc the edge-veres-id and ensure uniqueness.
+                long number = Convert.ToInt64(tempEdgeList2[i].v1.id) * 100000 * 5915587277 + Convert.ToInt64(tempEdgeList2[i].v2.id) * 100000 * 1500450271;//calc the edge-veres-id and ensure uniqueness.
                 if (hprTable[number] == null)//edge [v1,v2] is not duplicated
                 {
                     hprTable.Add(number, tempEdgeList2[i].id);

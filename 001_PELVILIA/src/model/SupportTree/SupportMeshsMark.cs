@@ -67,6 +67,8 @@ namespace PELVILIA.model.SupportTree
             foreach (SupportSymbolTree p in Symbols)
             {
                 AddMark(p);
+                // An abort ends the run after AddMark has reported it, and is cleared for the next.
+                if (Command == COMMAND.Abort) { Command = COMMAND.None; break; }
                 // The post-increment tests the old index, so the first symbol always triggers a
                 // report, and the reported percent uses the new count, as in 1 of 100 giving 1.
                 if ((index++) % iStep == 0)

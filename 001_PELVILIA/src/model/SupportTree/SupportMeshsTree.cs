@@ -159,6 +159,7 @@ namespace PELVILIA.model.SupportTree
             int i = 0;
             foreach (SupportSymbolTree item in Symbols)
             {
+                if (this.Command == COMMAND.Abort) break;
                 SupportModel treeSupModel = new SupportModel(drawer);
                 // Each symbol becomes its own support model. Trunk and branch are checked
                 // separately, so any other type only adds the symbol with an empty mesh.
@@ -197,7 +198,7 @@ namespace PELVILIA.model.SupportTree
                     }
                }
 
-                i++;
+                i += 2;
                 treeSupModel.SupportTree.Symbols.Add(item);
                 _items.Add(treeSupModel);
             }
@@ -206,8 +207,8 @@ namespace PELVILIA.model.SupportTree
             {
                 symbolscnt = 1;
             }
-            // Progress is i × 50 / (2 × Count). After all symbols i equals Count, so 10 symbols
-            // give 10 × 50 / 20 = 25.
+            // Progress is i × 50 / (2 × Count), with two parts counted per symbol. After all
+            // symbols i equals 2 × Count, so 10 symbols give 20 × 50 / 20 = 50.
             OnGenerateMeshsProcessRateUpdate(this, new ProcessRateEventArgs((uint)((i * 50) / symbolscnt)));
             // The abort request is cleared here, so the next run starts without it.
             if (this.Command == COMMAND.Abort)
@@ -295,8 +296,8 @@ namespace PELVILIA.model.SupportTree
                 double nextR = radius * Math.Sin(phinext);
                 theta = 0;
                 /* start location for theta */
-                RHVector3 v0 = new RHVector3(center.x + r * Math.Cos(theta), center.y + r * Math.Sin(theta), center.z + R);
-                RHVector3 v1 = new RHVector3(center.x + nextr * Math.Cos(theta), center.y + nextr * Math.Sin(theta), center.z + nextR);
+                RHVector3 v0 = new RHVector3(center.x + r * Math.Cos(theta), center.y - r * Math.Sin(theta), center.z - R);
+                RHVector3 v1 = new RHVector3(center.x + nextr * Math.Cos(theta), center.y - nextr * Math.Sin(theta), center.z - nextR);
                 // The ring count is num_theta while the step uses num_sides. They are both 48, so
                 // the ring closes a full turn. Changing only one of them would leave a gap or
                 // overlap.
@@ -304,11 +305,11 @@ namespace PELVILIA.model.SupportTree
                 {
                     double thetanext = theta + dtheta;
 
-                    RHVector3 vx1 = new RHVector3(center.x + r * Math.Cos(thetanext), center.y + r * Math.Sin(thetanext), center.z + R);
-                    RHVector3 vx3 = new RHVector3(center.x + nextr * Math.Cos(thetanext), center.y + nextr * Math.Sin(thetanext), center.z + nextR);
+                    RHVector3 vx1 = new RHVector3(center.x + r * Math.Cos(thetanext), center.y - r * Math.Sin(thetanext), center.z - R);
+                    RHVector3 vx3 = new RHVector3(center.x + nextr * Math.Cos(thetanext), center.y - nextr * Math.Sin(thetanext), center.z - nextR);
                     // Only bands 12 to 23 emit triangles, which covers phi from 90° to 180°. In
-                    // this range the ring radius runs from 0 to minus the radius and the height
-                    // from +radius back to 0.
+                    // this range the ring radius runs from 0 to minus the radius and the depth
+                    // below center from radius back to 0; y is mirrored with z to keep the winding.
                     if (j >= 12)
                     {
                         TopoVertex topoVertex0 = treesupportmodel.ActiveModel.addVertex(v0);
