@@ -61,6 +61,13 @@ namespace PELVILIA.Tests.ResinSettings
             Assert.Empty(w.GetPowerTable("F1", 2, 0.05, 0));
             Assert.Empty(w.GetPowerTable("F1", 0, 0.05, 2));
             Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => w.ParseMaterialType(2));
+            // The leading value names the resin, the same at every layer height.
+            foreach (PrinterType type in new[] { PrinterType.ND_CAST_PRO_100xP, PrinterType.ND_PART_PRO_100xP })
+            {
+                w = On(type);
+                Assert.Equal(w.GetPowerTable(ResinVersion.K1, ResinMaterialType.L_HIGH_TEMP, 0.025, PrintQuality.QUALITY_STANDARD)[0],
+                    w.GetPowerTable(ResinVersion.K1, ResinMaterialType.L_HIGH_TEMP, 0.05, PrintQuality.QUALITY_STANDARD)[0]);
+            }
 
             Assert.Equal(new[] { 0, 0, 8, 19000, 1, 50, 30000, 1, 50, 30000, 1, 0, 0, 60, 0, 900, 2, 30, 0, 2, 30, 0, 4, 0, 0, 70, 0, 0, 4, 4, 7, 7 },
                 On(PrinterType.ND_SUPER_FINE).GetPowerTable(ResinVersion.A1, ResinMaterialType.L_CLEAR, 0.05, PrintQuality.QUALITY_STANDARD));
@@ -83,7 +90,7 @@ namespace PELVILIA.Tests.ResinSettings
         [Theory]
         [InlineData(PrinterType.S10_A, ResinMaterialType.L_CASTABLE, 0.05, PrintQuality.QUALITY_STANDARD)]
         [InlineData(PrinterType.E4, ResinMaterialType.L_CASTABLE, 0.05, PrintQuality.QUALITY_STANDARD, PrintQuality.QUALITY_SUPERFINE)]
-        [InlineData(PrinterType.ND_SUPER_FINE, ResinMaterialType.L_CASTABLE, 0.1, PrintQuality.QUALITY_SUPERFINE)]
+        [InlineData(PrinterType.ND_SUPER_FINE, ResinMaterialType.L_CASTABLE, 0.1, PrintQuality.QUALITY_STANDARD)]
         public void UnsupportedQualitiesPerPrinter(PrinterType type, ResinMaterialType material, double height, params PrintQuality[] qualities)
         {
             Assert.Equal(qualities, On(type).GetPrintQuality(material, ResinVersion.F1, height));

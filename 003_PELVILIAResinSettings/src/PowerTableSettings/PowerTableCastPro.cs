@@ -81,7 +81,7 @@ namespace PELVILIA.ResinSettings.PowerTableSettings
             AddTable(PELVILIA.ResinSettings.Enumeration.ResinVersion.K1, ResinMaterialType.L_HIGH_TEMP, 0.05, PrintQuality.QUALITY_STANDARD,
                      new[]
                      {
-                        7,25,4,15000,
+                        1,25,4,15000,
                         1,30,0,
                         6,20,20000,
                         6,0,10000,

@@ -71,14 +71,14 @@ namespace PELVILIA.ResinSettings.PowerTableSettings
             });
             #endregion
             #region K1 HIGH TEMP
-            // The two high-temperature rows also differ in their first and third values (3 and 8
-            // against 7 and 4), not only in the layer-dependent ones.
+            // The two high-temperature rows also differ in their third value (8 against 4), not only
+            // in the layer-dependent ones.
             AddTable(ResinVersion.K1, ResinMaterialType.L_HIGH_TEMP, 0.025, PrintQuality.QUALITY_STANDARD, new int[] {
                 3,  26,  8,  15000,  1,  30,  0,        6,  20,  20000,  6,      0,  10000,  80,  0,  2200,  1,  20,  0,  6,  30,  0,   6,  0,  3000,  70,  2000,   0,  1,  1,  1,  1
             });
 
             AddTable(ResinVersion.K1, ResinMaterialType.L_HIGH_TEMP, 0.05, PrintQuality.QUALITY_STANDARD, new int[] {
-                7,  26,  4,  15000,  1,  30,  0,        6,  20,  20000,  6,      0,  10000,  80,  0,  2600,  1,  20,  0,  6,  20,  0,   6,  0,  3000,  70,  2000,   0,  1,  1,  1,  1
+                3,  26,  4,  15000,  1,  30,  0,        6,  20,  20000,  6,      0,  10000,  80,  0,  2600,  1,  20,  0,  6,  20,  0,   6,  0,  3000,  70,  2000,   0,  1,  1,  1,  1
             });
             #endregion
         }

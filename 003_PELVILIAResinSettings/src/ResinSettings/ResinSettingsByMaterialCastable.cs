@@ -25,8 +25,8 @@ namespace PELVILIA.ResinSettings.ResinSettings
         }
 
         /// <summary>
-        /// F1 at 0.1 offers only Superfine. The Superfine collection also withholds 0.1 for
-        /// castable F1.
+        /// F1 at 0.1 offers only Normal (standard), as clear does. The Superfine collection also
+        /// withholds 0.1 for castable F1.
         /// </summary>
         protected override Dictionary<string, PrintQuality[]> QualityTable
         {
@@ -38,7 +38,7 @@ namespace PELVILIA.ResinSettings.ResinSettings
                 dic.Add(ToQualityKey(Versions[0], LayerHeight[2]), new PrintQuality[] { PrintQuality.QUALITY_STANDARD, PrintQuality.QUALITY_FINE});
                 dic.Add(ToQualityKey(Versions[1], LayerHeight[0]), new PrintQuality[] { PrintQuality.QUALITY_STANDARD, PrintQuality.QUALITY_SUPERFINE});
                 dic.Add(ToQualityKey(Versions[1], LayerHeight[1]), new PrintQuality[] { PrintQuality.QUALITY_STANDARD, PrintQuality.QUALITY_SUPERFINE }); 
-                dic.Add(ToQualityKey(Versions[1], LayerHeight[2]), new PrintQuality[] { PrintQuality.QUALITY_SUPERFINE});
+                dic.Add(ToQualityKey(Versions[1], LayerHeight[2]), new PrintQuality[] { PrintQuality.QUALITY_STANDARD});
                 
                 return dic;
             }
