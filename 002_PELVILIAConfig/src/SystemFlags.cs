@@ -81,6 +81,10 @@ namespace PELVILIA.Config
             {
                 return false;
             }
+            finally
+            {
+                ping.Dispose();
+            }
         }
 
         public static bool IsSoftwareInstalled(string name)
@@ -95,7 +99,8 @@ namespace PELVILIA.Config
                 foreach (var subkey in subkeys)
                 {
                     displayName = subkey.GetValue("DisplayName") as string;
-                    if (displayName != null && displayName.Contains(name)) return true;
+                    subkey.Close();
+                    if (displayName != null && displayName.Contains(name)) { registry_key.Close(); return true; }
                 }
                 registry_key.Close();
             }
@@ -108,7 +113,8 @@ namespace PELVILIA.Config
                 foreach (var subkey in subkeys)
                 {
                     displayName = subkey.GetValue("DisplayName") as string;
-                    if (displayName != null && displayName.Contains(name)) return true;
+                    subkey.Close();
+                    if (displayName != null && displayName.Contains(name)) { registry_key.Close(); return true; }
                 }
                 registry_key.Close();
             }
