@@ -255,7 +255,7 @@ namespace PELVILIA.MeshInOut
                 ErrorCode err = ErrorCode.NoError;
                 fs = System.IO.File.OpenRead(filename);
                 // Validates the whole layout first and restores the stream position on success.
-                err = Check3WSFileType(fs); if (err != ErrorCode.NoError) { Status = MeshIOBase.STATUS.Abort; return; }
+                err = Check3WSFileType(fs); if (err != ErrorCode.NoError) return;
                 r = new System.IO.BinaryReader(fs);
                 UInt32 length;
                 SessionType type;
@@ -266,12 +266,10 @@ namespace PELVILIA.MeshInOut
                 err = parseFileHeader(r, out major, out minus);
                 if (err != ErrorCode.NoError)
                 {
-                    Status = MeshIOBase.STATUS.Abort;
                     return;
                 }
                 if (major*16 + minus > MeshIO3ws.VersionMajor * 16 + MeshIO3ws.VersionMinor )
                 {
-                    Status = MeshIOBase.STATUS.Abort;
                     return;
                 }
                 VersionMajorCurr = major;
@@ -285,12 +283,10 @@ namespace PELVILIA.MeshInOut
                 {
                     if (type != SessionType.FileInfo && type != SessionType.Platform && type != SessionType.Material && type != SessionType.ObjInfo)
                     {
-                        Status = MeshIOBase.STATUS.Abort;
                         return;
                     }
                     if (r.BaseStream.Length < r.BaseStream.Position + length)
                     {
-                        Status = MeshIOBase.STATUS.Abort;
                         return;
                     }
 
@@ -305,18 +301,19 @@ namespace PELVILIA.MeshInOut
                 }
                 r.Close();
                 fs.Close();
+                if (Status == MeshIOBase.STATUS.Doing)
+                {
+                    Status = MeshIOBase.STATUS.Completed;
+                }
             }
             catch
             {
-                Status = MeshIOBase.STATUS.Abort;
             }
             finally
             {
                 if (fs != null) fs.Close();
-            }
-            if (Status == MeshIOBase.STATUS.Doing)
-            {
-                Status = MeshIOBase.STATUS.Completed;
+                // A refused or unreadable file, whether returned early or thrown, ends in Abort.
+                if (Status == MeshIOBase.STATUS.Doing) Status = MeshIOBase.STATUS.Abort;
             }
         }
 
