@@ -103,23 +103,22 @@ namespace PELVILIA.ResinSettings
 		public double[] GetLayerHeight(ResinMaterialType material, ResinVersion type)
 		{
 			List<double> layerHeights = new List<double>();
-			foreach (var h in _ResinSettingsList)
+			foreach (var item in _ResinSettingsList)
 			{
-				if (h.Material == material)
+				if (item.Material == material)
 				{
-					foreach (ResinVersion t in h.Versions)
+					foreach (ResinVersion t in item.Versions)
 					{
 						if (t == type)
 						{
 							// Heights from every matching entry are collected, so a type listed
 							// twice, or a material with several entries, yields repeated heights.
-							foreach (double layerHeight in h.LayerHeight)
+							foreach (double layerHeight in item.LayerHeight)
 							{
-								var he = layerHeight;
 								ResinPair pair = new ResinPair(material, type);
-								if (IsUnSupportedLayerHeight(pair, he) == false)
+								if (IsUnSupportedLayerHeight(pair, layerHeight) == false)
 								{
-									layerHeights.Add(he);
+									layerHeights.Add(layerHeight);
 								}
 							}
 						}
@@ -140,17 +139,17 @@ namespace PELVILIA.ResinSettings
 			// Only the first entry for the material is consulted, and First throws
 			// InvalidOperationException when no entry has this material.
 			var qualities = _ResinSettingsList.Where(v => v.Material == material).First().GetQuality(version, layerHeight);
-			List<PrintQuality> users = new List<PrintQuality>();
+			List<PrintQuality> supportedQualities = new List<PrintQuality>();
 			foreach (PrintQuality quality in qualities)
 			{
 				// Quality exclusions apply per material and type only; the layer height plays no
 				// part in the filter.
 				if (IsUnSupportedQuality(new ResinPair(material, version), quality) == false)
 				{
-					users.Add(quality);
+					supportedQualities.Add(quality);
 				}
 			}
-			return users.ToArray();
+			return supportedQualities.ToArray();
 		}
 		/// <summary>
 		/// 변수들을 초기화함
