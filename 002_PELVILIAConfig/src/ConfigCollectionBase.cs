@@ -84,7 +84,7 @@ namespace PELVILIA.Config
         {
 
             #region All printer's offset
-            SystemSettings.Instance.SN = (string)RegistrySettings.GetSettingsRegistry("DefaultSN");
+            SystemSettings.Instance.SN = RegistrySettings.GetSettingsRegistry("DefaultSN");
             // A scale that is empty (never set) or exactly "0" is reset to 1. Any other stored
             // value, including a negative one, is kept. Each printer model has its own X and Y
             // pair, handled the same way.
