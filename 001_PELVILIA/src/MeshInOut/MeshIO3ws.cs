@@ -44,18 +44,18 @@ namespace PELVILIA.MeshInOut
         public static Boolean IsFormatVersionSupport( string file )
         {
             ErrorCode err;
-            Int32 major, minus;
+            Int32 major, minor;
             using (System.IO.FileStream fs = System.IO.File.OpenRead(file))
             {
                 System.IO.BinaryReader br = new System.IO.BinaryReader(fs);
-                MeshIO3ws tech = new MeshIO3ws();
+                MeshIO3ws meshIO = new MeshIO3ws();
                 // The stream is positioned at the start, so this reads the 4-byte file header
                 // word.
-                err = tech.parseFileHeader(br, out major, out minus);
+                err = meshIO.parseFileHeader(br, out major, out minor);
                 fs.Close();
             }
             // A header that fails to parse also returns false.
-            if (err != ErrorCode.NoError || major * 16 + minus > MeshIO3ws.VersionMajor * 16 + MeshIO3ws.VersionMinor)
+            if (err != ErrorCode.NoError || major * 16 + minor > MeshIO3ws.VersionMajor * 16 + MeshIO3ws.VersionMinor)
             {
                 return false;
             }
@@ -92,22 +92,22 @@ namespace PELVILIA.MeshInOut
         // File: header - version
         //    Section: model info
         //    Section: model STL
-        private void writeFileHeader(System.IO.BinaryWriter wr, Int32 majorVersion, Int32 minusVersion)
+        private void writeFileHeader(System.IO.BinaryWriter wr, Int32 majorVersion, Int32 minorVersion)
         {
             // The low byte holds the File tag, bits 8-11 the major version and bits 12-15 the
             // minor version. For 0.3 this gives 0x303D; the following zero UInt16 makes the 4-byte
             // word that parseFileHeader reads.
-            wr.Write((UInt16)((minusVersion << 12 & 0xf000) | (majorVersion << 8 & 0xf00) | Tag.File));
+            wr.Write((UInt16)((minorVersion << 12 & 0xf000) | (majorVersion << 8 & 0xf00) | Tag.File));
             wr.Write((UInt16)0);
         }
         private void writeTagAndLength(System.IO.BinaryWriter wr, UInt16 tag, UInt32 length)
         {
-            wr.Write((UInt16)tag);
-            wr.Write((UInt32)length);
+            wr.Write(tag);
+            wr.Write(length);
         }
         private void writeTag(System.IO.BinaryWriter wr, UInt16 tag)
         {
-            wr.Write((UInt16)tag);
+            wr.Write(tag);
         }
 
         private void writeFileInfo(System.IO.BinaryWriter wr, string filename)
@@ -260,20 +260,20 @@ namespace PELVILIA.MeshInOut
                 UInt32 length;
                 SessionType type;
                 Int32 major;
-                Int32 minus;
+                Int32 minor;
 
                 // 1. file header
-                err = parseFileHeader(r, out major, out minus);
+                err = parseFileHeader(r, out major, out minor);
                 if (err != ErrorCode.NoError)
                 {
                     return;
                 }
-                if (major*16 + minus > MeshIO3ws.VersionMajor * 16 + MeshIO3ws.VersionMinor )
+                if (major*16 + minor > MeshIO3ws.VersionMajor * 16 + MeshIO3ws.VersionMinor )
                 {
                     return;
                 }
                 VersionMajorCurr = major;
-                VersionMinorCurr = minus;
+                VersionMinorCurr = minor;
 
                 // 2. session header
                 err = parseSessionHeader(r, out type, out length);
@@ -334,20 +334,20 @@ namespace PELVILIA.MeshInOut
                     {
                         ErrorCode err;
                         Int32 major;
-                        Int32 minus;
+                        Int32 minor;
 
                         // 1. File header
-                        err = parseFileHeader(r, out major, out minus);
+                        err = parseFileHeader(r, out major, out minor);
                         if (err != ErrorCode.NoError)
                         {
                             return -1;
                         }
-                        if (major * 16 + minus > MeshIO3ws.VersionMajor * 16 + MeshIO3ws.VersionMinor)
+                        if (major * 16 + minor > MeshIO3ws.VersionMajor * 16 + MeshIO3ws.VersionMinor)
                         {
                             return -1;
                         }
                         VersionMajorCurr = major;
-                        VersionMinorCurr = minus;
+                        VersionMinorCurr = minor;
 
                         // 2. Object info
                         SessionType type;
@@ -407,11 +407,11 @@ namespace PELVILIA.MeshInOut
                 }
             }
         }
-        private void saveSupportSection(System.IO.FileStream fs, PrintModel stl)
+        private void saveSupportSection(System.IO.FileStream fs, PrintModel model)
         {
-            this.saveSupportPosition(fs, stl.SupportCylinder);
-            this.saveSupportPosition(fs, stl.SupportCone);
-            this.saveSupportPosition(fs, stl.SupportTree);
+            this.saveSupportPosition(fs, model.SupportCylinder);
+            this.saveSupportPosition(fs, model.SupportCone);
+            this.saveSupportPosition(fs, model.SupportTree);
         }
         private void saveSupportPosition( System.IO.FileStream fs, PELVILIA.model.SupportBase.Support sup )
         {
@@ -578,15 +578,15 @@ namespace PELVILIA.MeshInOut
                 SessionType type;
                 UInt16 tag;
 
-                Int32 major, minus, num;
+                Int32 major, minor, num;
 
                 // 1. file header
-                err = parseFileHeader(r, out major, out minus);
+                err = parseFileHeader(r, out major, out minor);
                 if (err != ErrorCode.NoError)
                 {
                     return err;
                 }
-                if (major * 16 + minus > MeshIO3ws.VersionMajor * 16 + MeshIO3ws.VersionMinor)
+                if (major * 16 + minor > MeshIO3ws.VersionMajor * 16 + MeshIO3ws.VersionMinor)
                 {
                     return (ErrorCode.InputFileVersionFormatNotSupportError);
                 }
@@ -615,7 +615,7 @@ namespace PELVILIA.MeshInOut
 
                 r.BaseStream.Position += StlSection.CommentSize;  // skip comment
                 num = r.ReadInt32();
-                // count times 50 is computed as unsigned; a negative count wraps and fails the
+                // count times 50 is computed as a 64-bit signed number; a negative count fails the
                 // comparison.
                 if (length != StlSection.CommentSize + 4 + num * StlSection.TriangleSize)
                 {
@@ -765,7 +765,7 @@ namespace PELVILIA.MeshInOut
             {
                 ver = PELVILIA.MeshInOut.Format3ws.SupportSection.FormatVersion.V1;
                 type = PELVILIA.MeshInOut.Format3ws.SupportSection.Type.Cylinder;
-                unitSize = 30;      // fixed size for v1
+                unitSize = SupportSection.UnitSize.SupCyld;      // fixed size for v1
             }
             if (ver == PELVILIA.MeshInOut.Format3ws.SupportSection.FormatVersion.V2)
             {
@@ -783,7 +783,7 @@ namespace PELVILIA.MeshInOut
 
         private ErrorCode parseStlSection(System.IO.BinaryReader r, UInt32 sectionLength, TopoModel model, System.Action<int> updateRate )
         {
-            r.BaseStream.Seek(80, System.IO.SeekOrigin.Current);        // skip comment
+            r.BaseStream.Seek(StlSection.CommentSize, System.IO.SeekOrigin.Current);        // skip comment
             Int32 num = r.ReadInt32();
             if( sectionLength != StlSection.CommentSize + 4 + num * 50 )
             {

@@ -16,15 +16,15 @@ namespace PELVILIA.model.Utils
         /// </summary>
         /// <param name="wr">写入流</param>
         /// <param name="majorVersion">文件主版本号</param>
-        /// <param name="minusVersion">文件次版本</param>
-        public static void WriteFileHeader(BinaryWriter wr, int majorVersion, int minusVersion)
+        /// <param name="minorVersion">文件次版本</param>
+        public static void WriteFileHeader(BinaryWriter wr, int majorVersion, int minorVersion)
         {
             // The first 16-bit word packs the major version into the high byte and the fixed
             // marker 0x3D into the low byte; a major version above 255 loses its upper bits. For
             // example, major version 2 gives 0x023D.
-            wr.Write((UInt16)(((majorVersion<<8) & 0xFF00)|0x3D));//3ws文件头标识符占8个，版本号占8个
+            wr.Write((UInt16)(((majorVersion<<8) & 0xFF00)|Tag.File));//3ws文件头标识符占8个，版本号占8个
             // Only the low byte of the minor version is kept, written as a full 16-bit word.
-            wr.Write((UInt16)(minusVersion & 0xFF));
+            wr.Write((UInt16)(minorVersion & 0xFF));
         }
 
         /// <summary>
