@@ -61,8 +61,8 @@ namespace PELVILIA.model
         MeshIOStl meshIoStl = new MeshIOStl();
         // Each import fills the passed model in place and returns nothing, so the getters must
         // hand back the same instance every time.
-        meshIoStl.importByteArray(ref SupportStructure.support_mark_stl, this.Mark, (Action<int>) null);
-        meshIoStl.importByteArray(ref SupportStructure.l_touch_sup_head_stl, this.Head.L, (Action<int>) null);
+        meshIoStl.importByteArray(ref SupportStructure.support_mark_stl, this.Mark, null);
+        meshIoStl.importByteArray(ref SupportStructure.l_touch_sup_head_stl, this.Head.L, null);
         // The box is shrunk only after the import, so the edit applies to the loaded head's box.
         // Each face moves inward by 3, so an x range of 0 to 10 becomes 3 to 7. On any axis
         // narrower than 6, min ends up above max.
@@ -72,14 +72,14 @@ namespace PELVILIA.model
         this.Head.L.boundingBox.minPoint.x += 3.0;
         this.Head.L.boundingBox.minPoint.y += 3.0;
         this.Head.L.boundingBox.minPoint.z += 3.0;
-        meshIoStl.importByteArray(ref SupportStructure.m_touch_sup_head_stl, this.Head.M, (Action<int>) null);
+        meshIoStl.importByteArray(ref SupportStructure.m_touch_sup_head_stl, this.Head.M, null);
         this.Head.M.boundingBox.maxPoint.x -= 3.0;
         this.Head.M.boundingBox.maxPoint.y -= 3.0;
         this.Head.M.boundingBox.maxPoint.z -= 3.0;
         this.Head.M.boundingBox.minPoint.x += 3.0;
         this.Head.M.boundingBox.minPoint.y += 3.0;
         this.Head.M.boundingBox.minPoint.z += 3.0;
-        meshIoStl.importByteArray(ref SupportStructure.s_touch_sup_head_stl, this.Head.S, (Action<int>) null);
+        meshIoStl.importByteArray(ref SupportStructure.s_touch_sup_head_stl, this.Head.S, null);
         // The small head is trimmed by 4 on x and y but only 2 on z. An x range of 0 to 10 becomes
         // 4 to 6.
         this.Head.S.boundingBox.maxPoint.x -= 4.0;
@@ -88,11 +88,11 @@ namespace PELVILIA.model
         this.Head.S.boundingBox.minPoint.x += 4.0;
         this.Head.S.boundingBox.minPoint.y += 4.0;
         this.Head.S.boundingBox.minPoint.z += 2.0;
-        meshIoStl.importByteArray(ref SupportStructure.support_foot_stl, this.Body, (Action<int>) null);
-        meshIoStl.importByteArray(ref SupportStructure.support_foot_stl, this.Foot, (Action<int>) null);
-        meshIoStl.importByteArray(ref SupportStructure.l_touch_sup_tail_stl, this.Tail.L, (Action<int>) null);
-        meshIoStl.importByteArray(ref SupportStructure.m_touch_sup_tail_stl, this.Tail.M, (Action<int>) null);
-        meshIoStl.importByteArray(ref SupportStructure.s_touch_sup_tail_stl, this.Tail.S, (Action<int>) null);
+        meshIoStl.importByteArray(ref SupportStructure.support_foot_stl, this.Body, null);
+        meshIoStl.importByteArray(ref SupportStructure.support_foot_stl, this.Foot, null);
+        meshIoStl.importByteArray(ref SupportStructure.l_touch_sup_tail_stl, this.Tail.L, null);
+        meshIoStl.importByteArray(ref SupportStructure.m_touch_sup_tail_stl, this.Tail.M, null);
+        meshIoStl.importByteArray(ref SupportStructure.s_touch_sup_tail_stl, this.Tail.S, null);
       }
       catch
       {
@@ -107,7 +107,7 @@ namespace PELVILIA.model
     /// </summary>
     private void transSTL2Arr()
     {
-      string[] strArray = new string[8]
+      string[] shapeNames = new string[8]
       {
         "support_mark",
         "l_touch_sup_head",
@@ -121,31 +121,31 @@ namespace PELVILIA.model
       FileStream fileStream = new FileStream("..\\..\\model\\SupportStructure.cs", FileMode.Create, FileAccess.Write);
       // Passing true only affects GetPreamble. GetBytes never emits a byte order mark, so the file
       // has none.
-      byte[] bytes1 = new UTF8Encoding(true).GetBytes("namespace PELVILIA.model{\npublic class SupportStructure{\n");
-      fileStream.Write(bytes1, 0, bytes1.Length);
-      foreach (string str in strArray)
+      byte[] header = new UTF8Encoding(true).GetBytes("namespace PELVILIA.model{\npublic class SupportStructure{\n");
+      fileStream.Write(header, 0, header.Length);
+      foreach (string name in shapeNames)
       {
-        FileStream input = System.IO.File.OpenRead(str + ".stl");
-        BinaryReader binaryReader = new BinaryReader((Stream) input);
+        FileStream input = System.IO.File.OpenRead(name + ".stl");
+        BinaryReader binaryReader = new BinaryReader(input);
         // The array length is the file length, which matches the number of bytes the loop below
         // writes.
-        byte[] bytes2 = new UTF8Encoding(true).GetBytes("public static byte[] " + str + "_stl = new byte[" + (object) input.Length + "]{");
-        fileStream.Write(bytes2, 0, bytes2.Length);
+        byte[] arrayStart = new UTF8Encoding(true).GetBytes("public static byte[] " + name + "_stl = new byte[" + input.Length + "]{");
+        fileStream.Write(arrayStart, 0, arrayStart.Length);
         binaryReader.BaseStream.Position = 0L;
         while (binaryReader.BaseStream.Position != binaryReader.BaseStream.Length)
         {
           // Each byte is written as a decimal followed by a comma. C# accepts the trailing comma
           // in an array initializer.
-          byte[] bytes3 = new UTF8Encoding(true).GetBytes(string.Concat((object) binaryReader.ReadByte(), (object) ","));
-          fileStream.Write(bytes3, 0, bytes3.Length);
+          byte[] byteText = new UTF8Encoding(true).GetBytes(string.Concat(binaryReader.ReadByte(), ","));
+          fileStream.Write(byteText, 0, byteText.Length);
         }
-        byte[] bytes4 = new UTF8Encoding(true).GetBytes("};\n");
-        fileStream.Write(bytes4, 0, bytes4.Length);
+        byte[] arrayEnd = new UTF8Encoding(true).GetBytes("};\n");
+        fileStream.Write(arrayEnd, 0, arrayEnd.Length);
         input.Close();
         binaryReader.Close();
       }
-      byte[] bytes5 = new UTF8Encoding(true).GetBytes("}}");
-      fileStream.Write(bytes5, 0, bytes5.Length);
+      byte[] footer = new UTF8Encoding(true).GetBytes("}}");
+      fileStream.Write(footer, 0, footer.Length);
       fileStream.Close();
     }
 

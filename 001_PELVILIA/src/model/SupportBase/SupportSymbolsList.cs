@@ -197,7 +197,7 @@ namespace PELVILIA.model.SupportBase
         public void Write(BinaryWriter w)
         {
             w.Write((Int32)((_items[0].SavedEntrySize << 16) | Tag));
-            w.Write((Int32)_items.Count);
+            w.Write(_items.Count);
             RHVector3 center = Center();
             foreach (SupportSymbol symbol in _items)
             {

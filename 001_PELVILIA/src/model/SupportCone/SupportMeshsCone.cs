@@ -182,19 +182,19 @@ namespace PELVILIA.model.SupportCone
 
         /// <summary>
         /// Hemisphere made of 12 rings of π/24 each (phi 0 to π/2) and 48 slices of π/24 in theta,
-        /// which only cover half a turn (0 to 2π with steps of π/24 would need 48).
+        /// a full turn.
         /// </summary>
         private void AddTopSphere(SupportModel conesupportmodel, RHVector3 center, double radius)
         {
             double phi, theta;
-            double d_phi = Math.PI / 24;
+            double d_phi = Math.PI / num_phi;
             double d_theta = d_phi;
             phi = 0.0;
 
             double now_x = radius * Math.Cos(phi);
             double now_y = radius * Math.Sin(phi);
 
-            for (int i = 0; i < (int)12; i++)
+            for (int i = 0; i < 12; i++)
             {
                 double next_phi = phi + d_phi;
                 double next_x = radius * Math.Cos(next_phi);
@@ -205,7 +205,7 @@ namespace PELVILIA.model.SupportCone
                 RHVector3 p1 = new RHVector3(center.x + now_y * Math.Cos(theta), center.y + now_y * Math.Sin(theta), center.z + now_x);
                 RHVector3 p2 = new RHVector3(center.x + next_y * Math.Cos(theta), center.y + next_y * Math.Sin(theta), center.z + next_x);
 
-                for (int j = 0; j < (int)48; j++)
+                for (int j = 0; j < num_theta; j++)
                 {
                     double next_theta = theta + d_theta;
 
@@ -250,7 +250,7 @@ namespace PELVILIA.model.SupportCone
             theta = 0.0;
             double x, y;
 
-            d_theta = 2 * Math.PI / (double)(48);
+            d_theta = 2 * Math.PI / num_sides;
 
             // The base centre is placed on the build plate at z = 0 under the cone top.
             RHVector3 p5 = new RHVector3(end_point.x, end_point.y, 0);
@@ -258,7 +258,7 @@ namespace PELVILIA.model.SupportCone
             theta = 0.0;
 
             // Fan of triangles from the base centre closes the bottom disc.
-            for (int i = 0; i < (int)48; i++)
+            for (int i = 0; i < num_sides; i++)
             {
                 double x1, y1;
                 x = radius2 * Math.Cos(theta);
@@ -280,7 +280,7 @@ namespace PELVILIA.model.SupportCone
             theta = 0.0;
 
             // Each side quad between the top ring and the base ring is split into two triangles.
-            for (int i = 0; i < (int)48; i++)
+            for (int i = 0; i < num_sides; i++)
             {
 
                 double x1, y1, x1t, y1t;

@@ -129,15 +129,15 @@ namespace PELVILIA.model.SupportCone
             get
             {
                 // double(8) * 3 + float(4) * 6 + ushort(2) * 1
-                return 50;
+                return PELVILIA.MeshInOut.Format3ws.SupportSection.UnitSize.SupCone;
             }
         }
 
         public override void Write(BinaryWriter w, RHVector3 center)
         {
-            w.Write((double)RadiusTop);
-            w.Write((double)RadiusBase);
-            w.Write((double)DepthAdjust);
+            w.Write(RadiusTop);
+            w.Write(RadiusBase);
+            w.Write(DepthAdjust);
             // Positions are stored as floats relative to center, so Read must be given the same
             // center to restore them.
             w.Write((float)(_position.x - center.x));
@@ -221,7 +221,7 @@ namespace PELVILIA.model.SupportCone
         /// Type tag used for saved data; changing it makes older saved data unreadable as cone
         /// points.
         /// </summary>
-        public override UInt16 Tag { get { return 501; } }
+        public override UInt16 Tag { get { return PELVILIA.MeshInOut.Format3ws.Tag.SupCone; } }
         #endregion
     }
 }

@@ -56,12 +56,12 @@ namespace PELVILIA.model.SupportCylinder
         /// </summary>
         public override void Add(SupportModel item)
         {
-            var fgroupTask = from data in this.AsEnumerable<SupportModel>()
+            var duplicates = from data in this.AsEnumerable<SupportModel>()
                              where
                               data.Position == item.Position && data.originalModel == item.originalModel && data.trans == item.trans
                              select data;
 
-            SupportModel result = fgroupTask.FirstOrDefault<SupportModel>();
+            SupportModel result = duplicates.FirstOrDefault<SupportModel>();
 
             if (result == null)
             {
@@ -856,7 +856,7 @@ namespace PELVILIA.model.SupportCylinder
             ground = true;
             double scaleFactor = SCALE_FACTOR_DEFAULT;    // 2/15 = 0.13333333333333333, 
             // 2/15 * 15 = 2 mm, the shortest body accepted above a model surface.
-            double shortestPingBodeHeight = scaleFactor * 15;
+            double shortestPingBodeHeight = scaleFactor * MODEL_SCALE;
             double rePostionZ = -(15);
             SupportModel body = new SupportModel(drawer);
             targetVec = new RHVector3(0, 0, -1);
@@ -1055,7 +1055,7 @@ namespace PELVILIA.model.SupportCylinder
         private SupportModel addSupTail(PrintModel supBody, double supRadius, bool ground, RHVector3 targetVec)
         {
             float scaleTimes = MODEL_SCALE;
-            var ff = new Vector4(supBody.Position.x, supBody.Position.y, supBody.Position.z - supBody.Scale.z, 1);
+            var bodyBottom = new Vector4(supBody.Position.x, supBody.Position.y, supBody.Position.z - supBody.Scale.z, 1);
             SupportModel tail = new SupportModel(drawer);
             if (ground == true)
             {

@@ -14,14 +14,14 @@ namespace PELVILIA.model.SupportCylinder
         {
             get
             {
-                List<SupportPoint> foo = new List<SupportPoint>();
+                List<SupportPoint> points = new List<SupportPoint>();
                 foreach (SupportSymbol symbol in _items)
                 {
                     // Every stored symbol must be a SupportPoint, or this cast throws.
                     SupportPoint point = (SupportPoint)symbol;
-                    foo.Add(point);
+                    points.Add(point);
                 }
-                return foo;
+                return points;
             }
         }
 
@@ -91,7 +91,7 @@ namespace PELVILIA.model.SupportCylinder
             SupportSymbol symbol;
             foreach (SupportPoint spt in points)
             {
-                symbol = (SupportPoint)spt;
+                symbol = spt;
                 _items.Add(symbol);
             }
         }
@@ -205,9 +205,9 @@ namespace PELVILIA.model.SupportCylinder
                 return;
             }
 
-            foreach (Quadruple<PrintModel, double, RHVector3, RHVector3> triple in candSupPosList)
+            foreach (Quadruple<PrintModel, double, RHVector3, RHVector3> candSupPos in candSupPosList)
             {
-                SupportPoint sup = new SupportPoint(triple.Third, triple.Fourth, triple.Second);
+                SupportPoint sup = new SupportPoint(candSupPos.Third, candSupPos.Fourth, candSupPos.Second);
                 AddWithCheckDistance(sup);
             }
 
@@ -1059,7 +1059,7 @@ namespace PELVILIA.model.SupportCylinder
             get
             {
                 // This is a fixed type tag for this symbol list.
-                return 245;
+                return PELVILIA.MeshInOut.Format3ws.Tag.SupCyld;
             }
         }
     }

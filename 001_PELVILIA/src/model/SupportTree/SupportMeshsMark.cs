@@ -208,7 +208,7 @@ namespace PELVILIA.model.SupportTree
 
         private Mesh AddPoint(PrintModel nearModel, PELVILIA.model.geom.RHVector3 supTouchWor, PELVILIA.model.geom.RHVector3 supTouchNor, SupportPointTree point)
         {
-            Mesh newsupportModel = GenerateSymbolMesh(null) as Mesh;
+            Mesh newsupportModel = GenerateSymbolMesh(null);
             if (Command == COMMAND.Abort)
             {
                 newsupportModel.Clear();

@@ -226,33 +226,32 @@ namespace PELVILIA.model.SupportTree
         {
             double phi, theta;
             // Both steps are 7.5°: π/24 in latitude and 2π/48 around the axis.
-            double dphi = Math.PI / (double)(num_phi);
-            double dtheta = (Math.PI + Math.PI) / (double)(num_sides);
+            double dphi = Math.PI / num_phi;
+            double dtheta = (Math.PI + Math.PI) / num_sides;
 
             phi = 0;
             /* start location for phi */
-            double sinphi = radius * Math.Cos(phi);
-            // Despite the names, the sinphi value gives the height offset and cosphi the ring
-            // radius. At phi = 0 the ring is a single point at center.z + radius.
-            double cosphi = radius * Math.Sin(phi);
+            double zOffset = radius * Math.Cos(phi);
+            // At phi = 0 the ring is a single point at center.z + radius.
+            double ringRadius = radius * Math.Sin(phi);
             /* generate a quad for all theta */
             for (int j = 0; j < num_phi / 2; ++j)
             {
                 double phinext = phi + dphi;
-                double sinphinext = radius * Math.Cos(phinext);
-                double cosphinext = radius * Math.Sin(phinext);
+                double zOffsetNext = radius * Math.Cos(phinext);
+                double ringRadiusNext = radius * Math.Sin(phinext);
                 theta = 0;
                 /* start location for theta */
-                RHVector3 v0 = new RHVector3(center.x + cosphi * Math.Cos(theta), center.y + cosphi * Math.Sin(theta), center.z + sinphi);
-                RHVector3 v1 = new RHVector3(center.x + cosphinext * Math.Cos(theta), center.y + cosphinext * Math.Sin(theta), center.z + sinphinext);
+                RHVector3 v0 = new RHVector3(center.x + ringRadius * Math.Cos(theta), center.y + ringRadius * Math.Sin(theta), center.z + zOffset);
+                RHVector3 v1 = new RHVector3(center.x + ringRadiusNext * Math.Cos(theta), center.y + ringRadiusNext * Math.Sin(theta), center.z + zOffsetNext);
                 // Each band is a ring of quads, each split into two triangles that share v0 and
                 // vx3.
                 for (int i = 0; i < num_sides; ++i)
                 {
                     double thetanext = theta + dtheta;
 
-                    RHVector3 vx1 = new RHVector3(center.x + cosphi * Math.Cos(thetanext), center.y + cosphi * Math.Sin(thetanext), center.z + sinphi);
-                    RHVector3 vx3 = new RHVector3(center.x + cosphinext * Math.Cos(thetanext), center.y + cosphinext * Math.Sin(thetanext), center.z + sinphinext);
+                    RHVector3 vx1 = new RHVector3(center.x + ringRadius * Math.Cos(thetanext), center.y + ringRadius * Math.Sin(thetanext), center.z + zOffset);
+                    RHVector3 vx3 = new RHVector3(center.x + ringRadiusNext * Math.Cos(thetanext), center.y + ringRadiusNext * Math.Sin(thetanext), center.z + zOffsetNext);
                     TopoVertex topoVertex0 = treesupportmodel.ActiveModel.addVertex(v0);
                     TopoVertex topoxvertex1 = treesupportmodel.ActiveModel.addVertex(v1);
                     TopoVertex topoxvertex3 = treesupportmodel.ActiveModel.addVertex(vx3);
@@ -271,8 +270,8 @@ namespace PELVILIA.model.SupportTree
                     v1 = vx3;
                 }
                 phi = phinext;
-                sinphi = sinphinext;
-                cosphi = cosphinext;
+                zOffset = zOffsetNext;
+                ringRadius = ringRadiusNext;
             }
         }
         /*
@@ -281,8 +280,8 @@ namespace PELVILIA.model.SupportTree
         private void AddBtmSphere(SupportModel treesupportmodel, RHVector3 center, double radius)
         {
             double phi, theta;
-            double dphi = Math.PI / (double)(num_phi);
-            double dtheta = (Math.PI + Math.PI) / (double)(num_sides);
+            double dphi = Math.PI / num_phi;
+            double dtheta = (Math.PI + Math.PI) / num_sides;
 
             phi = 0;
             /* start location for phi */
@@ -344,7 +343,7 @@ namespace PELVILIA.model.SupportTree
             TopoVertex vstart0, vstart2, vstart1;
             TopoTriangle surface0;
             double theta = 0;
-            double dtheta = (Math.PI + Math.PI) / (double)(num_sides);
+            double dtheta = (Math.PI + Math.PI) / num_sides;
 
             /* location at theta = 0  */
             for (int i = 0; i < num_sides; ++i)

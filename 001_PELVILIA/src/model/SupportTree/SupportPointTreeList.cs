@@ -19,11 +19,9 @@ namespace PELVILIA.model.SupportTree
             get
             {
                 List<SupportPointTree> ret = new List<SupportPointTree>();
-                SupportPointTree supporter;
                 foreach (SupportBase.SupportSymbol item in _items)
                 {
-                    supporter = (SupportPointTree)item;
-                    ret.Add(supporter);
+                    ret.Add((SupportPointTree)item);
                 }
                 return ret;
             }
@@ -46,11 +44,9 @@ namespace PELVILIA.model.SupportTree
             // This replaces all existing items without any duplicate or distance check. A null
             // list leaves the current items unchanged.
             _items.Clear();
-            SupportBase.SupportSymbol item;
             foreach (SupportPointTree tmpPoint in points)
             {
-                item = tmpPoint;
-                _items.Add(item);
+                _items.Add(tmpPoint);
             }
         }
         public bool Remove(SupportPointTree item)

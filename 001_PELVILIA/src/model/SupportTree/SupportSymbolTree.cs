@@ -209,7 +209,7 @@ namespace PELVILIA.model.SupportTree
         /// Must equal the bytes Write emits: 4 for the int, 4 doubles of 32 bytes, 15 floats of 60
         /// bytes, and a 2-byte pad, giving 98.
         /// </summary>
-        public override uint SavedEntrySize => 98;
+        public override uint SavedEntrySize => PELVILIA.MeshInOut.Format3ws.SupportSection.UnitSize.SupTree;
         /// <summary>
         ///  写入支撑数据
         /// </summary>
@@ -217,10 +217,10 @@ namespace PELVILIA.model.SupportTree
         public override void Write(BinaryWriter w, RHVector3 center)
         {
             w.Write((int)Type);
-            w.Write((double)_radius_top);
-            w.Write((double)_radius_base);
-            w.Write((double)DepthAdjust);
-            w.Write((double)_length);
+            w.Write(_radius_top);
+            w.Write(_radius_base);
+            w.Write(DepthAdjust);
+            w.Write(_length);
             // Positions are stored as float offsets from center, so precision is lost past float
             // range; Read adds the center back.
             w.Write((float)(_position.x - center.x));

@@ -78,6 +78,6 @@ namespace PELVILIA.model.SupportTree
         /// Identifies this list type, presumably in the saved file; changing it would break reading
         /// stored data.
         /// </summary>
-        public override ushort Tag => 0x02F5;
+        public override ushort Tag => PELVILIA.MeshInOut.Format3ws.Tag.SupTree;
     }
 }
